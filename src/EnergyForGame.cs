@@ -1,5 +1,4 @@
 using System;
-using DranoZo_RGFree;
 using UnityEngine;
 
 public class EnergyForGame : MonoBehaviour

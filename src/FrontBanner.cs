@@ -43,7 +43,7 @@ public class FrontBanner : MonoBehaviour
 
 	private void LoadNextScene()
 	{
-
+		CustomLevelLoader.LoadLevel(SceneNames.Frontend);
 	}
 
 }

@@ -146,6 +146,7 @@ public class GUICtrl : MonoBehaviour
         Player_2_Text.transform.rotation = Quaternion.Euler(0, 0, 0);
         ActivateArmor = false;
         isShowArmor = false;
+        LoadIntroAnim();
         // Delayed by CRITICAL_LIFE_POINTS (0.2 s), presumably so the fighter objects have time to
         // exist before they are searched by name.
         Invoke("FindReadyArmor", CRITICAL_LIFE_POINTS);

@@ -25,10 +25,10 @@ public class Joystick : MonoBehaviour {
 	/// </summary>
 	Rect joystickArea = new Rect(0, 0, Screen.width / 3, Screen.height );
 	/// <summary>
-	/// Fire button position takes Screen.height as x and Screen.width as y, and it is drawn with
-	/// GUI coordinates, which have y growing downward.
+	/// Fire button at three quarters of the width and half the height, drawn with GUI coordinates,
+	/// which have y growing downward.
 	/// </summary>
-	Rect fireButtonArea = new Rect( Screen.height / 2, Screen.width * 3 / 4, Screen.height / 8, Screen.height / 8 );
+	Rect fireButtonArea = new Rect( Screen.width * 3 / 4, Screen.height / 2, Screen.height / 8, Screen.height / 8 );
 	
 	/// <summary>
 	/// Knob travel limit: on a 720-pixel-high screen this is 45 pixels, so a drag of 45 or more

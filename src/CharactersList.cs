@@ -1,0 +1,9 @@
+using System;
+using UnityEngine;
+
+[Serializable]
+public class CharactersList
+{
+	public UITexture IconChar;
+	public CharacterInfo_UFE CharUFE;
+}

@@ -1,0 +1,7 @@
+using System;
+
+public class EnergyInGame
+{
+	public float CountEnergy;
+	public DateTime LastTime;
+}
