@@ -41,7 +41,11 @@ public class PELLATORStoreManager
     public void AnswerPaidForTest() => answerPaid = true;
 
     /// <summary>A new catalogue with nothing bought, answering unpaid.</summary>
-    public static void ResetForTest() => Instance = new PELLATORStoreManager();
+    public static void ResetForTest()
+    {
+        Instance = new PELLATORStoreManager();
+        onRestorePurchases = null;
+    }
 
     public PELLATORItemBase FindItemByID(string id) => consumables.Concat(nonconsumables).FirstOrDefault(i => i.id == id);
 

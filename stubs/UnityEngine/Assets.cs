@@ -169,7 +169,7 @@ namespace UnityEngine
         public static bool HasKey(string key) => S.Ints.ContainsKey(key) || S.Floats.ContainsKey(key) || S.Strings.ContainsKey(key);
         public static void DeleteKey(string key) { S.Ints.Remove(key); S.Floats.Remove(key); S.Strings.Remove(key); }
         public static void DeleteAll() => store = new Store();
-        public static void Save() => File.WriteAllText(file, JsonSerializer.Serialize(S, new JsonSerializerOptions { WriteIndented = true }));
+        public static void Save() => File.WriteAllText(file, JsonSerializer.Serialize(S, new JsonSerializerOptions { WriteIndented = true, Encoder = System.Text.Encodings.Web.JavaScriptEncoder.UnsafeRelaxedJsonEscaping }));
     }
 
     public static class Resources

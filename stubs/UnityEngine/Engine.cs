@@ -116,6 +116,10 @@ namespace UnityEngine
             Objects.Where(g => g.activeInHierarchy).SelectMany(g => g.components)
                 .FirstOrDefault(c => !c.destroyed && type.IsInstanceOfType(c) && (c is not Behaviour b || b.enabled));
 
+        /// <summary>The object of that name in the loaded scene, an active one first.</summary>
+        public static GameObject FindObject(string name) =>
+            Objects.Where(g => g.name == name).OrderBy(g => g.activeInHierarchy ? 0 : 1).FirstOrDefault();
+
         internal static void Register(GameObject g) => Objects.Add(g);
 
         internal static void Added(Component c)

@@ -1,0 +1,141 @@
+// The example host: does the engine's part for the game's scripts. It registers the game's scenes,
+// loads level 0 and reads commands from standard input, one a line:
+//   call Type.Method [args...]   a tap on an NGUI button (or a static method)
+//   get Type.member[.member...]  prints a value; [i] indexes an array or a list
+//   wait seconds                 runs frames of 1/60 s
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Globalization;
+using System.Linq;
+using System.Reflection;
+using System.Text.RegularExpressions;
+using UnityEngine;
+
+public static class Program
+{
+    public const float Frame = 1f / 60f;
+    const BindingFlags All = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Static | BindingFlags.Instance;
+
+    public static void Main()
+    {
+        CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
+        Engine.Reset();
+        Scenes.Register();
+        Engine.Start(0);
+        string line;
+        while ((line = Console.ReadLine()) != null) Run(line);
+        Engine.Quit();
+    }
+
+    public static void Wait(float seconds)
+    {
+        for (int i = (int)Math.Round(seconds / Frame); i > 0; i--) Engine.Step(Frame);
+    }
+
+    public static void Run(string line)
+    {
+        line = line.Trim();
+        if (line.Length == 0 || line.StartsWith("#")) return;
+        var words = Regex.Matches(line, "\"([^\"]*)\"|(\\S+)").Select(m => m.Groups[1].Success ? m.Groups[1].Value : m.Value).ToList();
+        try
+        {
+            switch (words[0])
+            {
+                case "wait": Wait(float.Parse(words[1], CultureInfo.InvariantCulture)); break;
+                case "get": Console.WriteLine(Show(Get(words[1]))); break;
+                case "call": Call(words[1], words.Skip(2).ToArray()); break;
+                default: Console.WriteLine("error: unknown command " + words[0]); break;
+            }
+        }
+        catch (MissingException e) { Console.WriteLine("error: " + e.Message); }
+        catch (TargetInvocationException e) { Console.WriteLine("error: " + e.InnerException.Message); }
+        catch (Exception e) { Console.WriteLine("error: " + e.Message); }
+    }
+
+    class MissingException : Exception { public MissingException(string m) : base(m) { } }
+
+    static Type FindType(string name) =>
+        AppDomain.CurrentDomain.GetAssemblies().SelectMany(a => { try { return a.GetTypes(); } catch { return new Type[0]; } })
+            .Where(t => t.FullName?.Replace('+', '.') == name || t.Name == name)
+            .OrderBy(t => t.FullName.StartsWith("System") ? 1 : 0).FirstOrDefault();
+
+    /// <summary>The type named by the path's longest leading part, and the members after it.</summary>
+    static (Type type, string[] rest) Split(string path)
+    {
+        var parts = path.Split('.');
+        for (int n = parts.Length - 1; n > 0; n--)
+        {
+            var type = FindType(string.Join(".", parts.Take(n)));
+            if (type != null) return (type, parts.Skip(n).ToArray());
+        }
+        throw new MissingException("no type in " + path);
+    }
+
+    static object Target(Type type)
+    {
+        var target = typeof(Component).IsAssignableFrom(type) ? Engine.FindActive(type) : null;
+        if (target == null) throw new MissingException("no active " + type.Name + " in the scene");
+        return target;
+    }
+
+    static object Get(string path)
+    {
+        var (type, members) = Split(path);
+        object value = null;
+        bool first = true;
+        foreach (var part in members)
+        {
+            var m = Regex.Match(part, @"^(\w+)((\[\d+\])*)$");
+            if (!m.Success) throw new MissingException("bad member " + part);
+            string name = m.Groups[1].Value;
+            var t = first ? type : value?.GetType() ?? throw new MissingException(name + " of null");
+            var member = t.GetMember(name, All).FirstOrDefault(x => x is FieldInfo || x is PropertyInfo)
+                ?? throw new MissingException("no member " + name + " in " + t.Name);
+            bool isStatic = member is FieldInfo f ? f.IsStatic : ((PropertyInfo)member).GetMethod.IsStatic;
+            object owner = isStatic ? null : first ? Target(type) : value;
+            value = member is FieldInfo fi ? fi.GetValue(owner) : ((PropertyInfo)member).GetValue(owner);
+            foreach (Match index in Regex.Matches(m.Groups[2].Value, @"\d+"))
+                value = ((IList)value)[int.Parse(index.Value)];
+            first = false;
+        }
+        return value;
+    }
+
+    static void Call(string path, string[] args)
+    {
+        var (type, rest) = Split(path);
+        if (rest.Length != 1) throw new MissingException("no method " + path);
+        var method = type.GetMethods(All).FirstOrDefault(m => m.Name == rest[0] && m.GetParameters().Length >= args.Length
+                && m.GetParameters().Skip(args.Length).All(p => p.IsOptional))
+            ?? throw new MissingException("no method " + rest[0] + " in " + type.Name + " taking " + args.Length + " arguments");
+        var ps = method.GetParameters();
+        var values = ps.Select((p, i) => i < args.Length ? Convert(args[i], p.ParameterType) : p.DefaultValue).ToArray();
+        var result = method.Invoke(method.IsStatic ? null : Target(type), values);
+        if (method.ReturnType != typeof(void)) Console.WriteLine(Show(result));
+    }
+
+    static object Convert(string arg, Type type)
+    {
+        if (type == typeof(GameObject))
+            return Engine.FindObject(arg) ?? throw new MissingException("no object " + arg);
+        if (type.IsEnum) return Enum.Parse(type, arg);
+        if (type == typeof(string)) return arg;
+        return System.Convert.ChangeType(arg, type, CultureInfo.InvariantCulture);
+    }
+
+    public static string Show(object value)
+    {
+        switch (value)
+        {
+            case null: return "null";
+            case GameObject go: return go.name + (go.activeInHierarchy ? " (active)" : " (inactive)");
+            case UnityEngine.Object o when !o: return "null";
+            case float f: return f.ToString("0.####", CultureInfo.InvariantCulture);
+            case double d: return d.ToString("0.####", CultureInfo.InvariantCulture);
+            case string s: return s;
+            case IEnumerable list: return "[" + string.Join(", ", list.Cast<object>().Select(Show)) + "]";
+            default: return System.Convert.ToString(value, CultureInfo.InvariantCulture);
+        }
+    }
+}
