@@ -57,6 +57,14 @@ public static class Scenes
         return tween;
     }
 
+    /// <summary>A flash that goes to red and back until it is switched off.</summary>
+    static TweenColor Blink(Component widget, float duration)
+    {
+        var tween = Flash(widget, duration);
+        tween.style = UITweener.Style.PingPong;
+        return tween;
+    }
+
     static void Loading()
     {
         Add<FrontBanner>(Obj("FrontBanner"));
@@ -140,6 +148,7 @@ public static class Scenes
         }
 
         var upgrade = Add<UpgradeCharacter>(Obj("Upgrade", root));
+        Add<ResetToDeffValueCharacters>(upgrade.gameObject);
         var upgradeWidget = select.WidgetUpgradeChar;
         upgrade.IconSelectChar = Tex("Portrait", upgradeWidget);
         upgrade.LevelProgress = Tex("LevelBar", upgradeWidget);
@@ -287,25 +296,25 @@ public static class Scenes
         gui.p1HPBar = Tex("P1HP", hud);
         gui.p1HPBarTween = Fade(gui.p1HPBar, 0.2f, 1f, 0.3f);
         gui.p1GaugeBar = Tex("P1Gauge", hud);
-        gui.p1GaugeBarTween = Flash(gui.p1GaugeBar, 0.3f);
+        gui.p1GaugeBarTween = Blink(gui.p1GaugeBar, 0.3f);
         gui.p1Armor = Tex("P1Armor", hud);
         gui.p1ArmorTween = Fade(gui.p1Armor, 0.2f, 1f, 0.3f);
         gui.p1win1Txtr = Tex("P1Win1", hud);
         gui.p1win2Txtr = Tex("P1Win2", hud);
         gui.Player_1_Text = Tex("P1Portrait", hud);
-        Flash(gui.Player_1_Text, 0.3f);
+        Blink(gui.Player_1_Text, 0.3f);
         gui.p2HPBar = Tex("P2HP", hud);
         gui.p2HPBarTween = Fade(gui.p2HPBar, 0.2f, 1f, 0.3f);
         gui.p2GaugeBar = Tex("P2Gauge", hud);
-        gui.p2GaugeBarTween = Flash(gui.p2GaugeBar, 0.3f);
+        gui.p2GaugeBarTween = Blink(gui.p2GaugeBar, 0.3f);
         gui.p2win1Txtr = Tex("P2Win1", hud);
         gui.p2win2Txtr = Tex("P2Win2", hud);
         gui.Player_2_Text = Tex("P2Portrait", hud);
-        Flash(gui.Player_2_Text, 0.3f);
+        Blink(gui.Player_2_Text, 0.3f);
         foreach (var marker in new[] { gui.p1win1Txtr, gui.p1win2Txtr, gui.p2win1Txtr, gui.p2win2Txtr }) marker.enabled = false;
         gui._Timer = Label("Timer", hud);
         gui.SprtTimer = Tex("TimerBack", hud);
-        Flash(gui.SprtTimer, 0.3f);
+        Blink(gui.SprtTimer, 0.3f);
         gui.LblCountRound = Label("Round", hud);
         gui.LblScore = Label("Score", hud);
         gui.WidgetPause = Obj("WidgetPause", hud, false);
@@ -348,6 +357,7 @@ public static class Scenes
         joystick.fireButtonTexture = new Texture2D(64, 64) { name = "FireButton" };
         Add<InputInterface>(input).joystickThreshold = 0.5f;
 
+        Add<GlobalMenuSetting>(Obj("GlobalMenuSetting"));
         var mac = Add<MacGameMenu>(Obj("MacGameMenu"));
         var global = Obj("GlobalWidget", mac.gameObject);
         mac.BlackScreen = Obj("BlackScreen", mac.gameObject);

@@ -186,13 +186,14 @@ public class DetectStatusGame : MonoBehaviour
 		{
 			int num = PlayerPrefsController.GetValueInt(PlayerPrefsController.KeyPrefsPosTournament);
 			int PosWinEnemy = PlayerPrefsController.GetValueInt(PlayerPrefsController.KeyPrefsPosWinEnemy);
-			// After a win both stored positions are stepped back by one, not below 0, before the
-			// enemy is picked.
+			// After a win the stored position is stepped back to the enemy just beaten: the one
+			// before at this location, or the last of the location before when the win moved on.
 			if (NGameMenu.Instance.State == NGameMenu.NGameMenuState.Win)
 			{
-				num = ((num - 1 >= 0) ? (num - 1) : 0);
-				PosWinEnemy = ((PosWinEnemy - 1 >= 0) ? (PosWinEnemy - 1) : 0);
-
+				if (PosWinEnemy > 0)
+					PosWinEnemy--;
+				else if (num > 0)
+					PosWinEnemy = TowerFightControl.Inst._ListEnemies[--num].CharEnemy.Length - 1;
 			}
 			UFE.config.p2CharStorage = TowerFightControl.Inst._ListEnemies[num].CharEnemy[PosWinEnemy];
 			UFE.config.player2Character = TowerFightControl.Inst._ListEnemies[num].CharEnemy[PosWinEnemy];

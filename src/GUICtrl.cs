@@ -361,11 +361,11 @@ public class GUICtrl : MonoBehaviour
         if (CurrScore < DetectStatusGame.ScoreInGame)
         {
             // Moves one point per frame. When the current bonus reaches zero, the next icon is
-            // shown, up to the last index; the stored "0" stops the one just finished from
-            // counting again.
+            // shown, up to the last index; the emptied label stops the one just finished from
+            // counting again until the next bonus is put on it.
             if (_ShowPlusScore_Label() && _IdxShowWin < IconsPlus.Length - 1)
             {
-                LblPlusScore.text = "0";
+                LblPlusScore.text = string.Empty;
                 _IdxShowWin++;
                 IconsPlus[_IdxShowWin - 1].SetActive(false);
 

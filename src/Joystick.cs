@@ -52,25 +52,15 @@ public class Joystick : MonoBehaviour {
 		// Input is read only during play; in other states hor and vert keep whatever they held
 		// last.
 		if (NGameMenu.Instance.State == NGameMenu.NGameMenuState.Game) {
-			tmp = CheckJoysticInput();
+			// In the editor the mouse stands in for the touch: the touch pass would find no finger
+			// and drop the stick that the mouse grabbed.
+			tmp = Application.isEditor ? DemoMode() : CheckJoysticInput();
 			if (isActive) {
 				hor = tmp.horizontal;
 				vert = tmp.vertical;
 			} else {
 				hor = 0;
 				vert = 0;
-			}
-			// In the editor the mouse pass runs after the touch pass and overwrites hor and vert,
-			// so mouse input wins there.
-			if (Application.isEditor) {
-				tmp = DemoMode();
-				if (isActive) {
-					hor = tmp.horizontal;
-					vert = tmp.vertical;
-				} else {
-					hor = 0;
-					vert = 0;
-				}
 			}
 		}
 	}

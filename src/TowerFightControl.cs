@@ -112,10 +112,10 @@ public class TowerFightControl : MonoBehaviour {
 					// Loads the icon into the Image component
 					for (int j = 0; j < _ListEnemies[i].CharEnemy.Length; j++) {
 							_ListEnemies[i].IconEnemy[j].mainTexture = _ListEnemies[i].CharEnemy[j].profilePictureBig;
-							// An enemy is greyed if beaten at the current location or if its whole
+							// An enemy is greyed if beaten here, at the current location, or if its whole
 							// location is behind the player; this pass overrides the colours set
 							// just above.
-							if ( PositionWinEnemy > j || PositionInTower > i ){
+							if ( ( PositionInTower == i && PositionWinEnemy > j ) || PositionInTower > i ){
 									_ListEnemies[i].IconEnemy[j].color = Color.gray;
 							} else {
 								_ListEnemies[i].IconEnemy[j].color = Color.white;

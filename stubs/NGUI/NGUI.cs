@@ -67,10 +67,14 @@ public class UIEventTrigger : MonoBehaviour
 
 /// <summary>
 /// Moves a factor from 0 to 1 (forward) or 1 to 0 (reverse) over duration seconds while enabled,
-/// samples it into the target value, and disables itself at the end.
+/// samples it into the target value, and disables itself at the end (PingPong turns back instead).
 /// </summary>
 public abstract class UITweener : MonoBehaviour
 {
+    /// <summary>Once stops at the end; PingPong turns back at each end until disabled (a blink).</summary>
+    public enum Style { Once, PingPong }
+
+    public Style style;
     public float duration = 1f;
     public float tweenFactor;
     float direction = 1f;
@@ -81,7 +85,8 @@ public abstract class UITweener : MonoBehaviour
         bool done = tweenFactor >= 1f || tweenFactor <= 0f;
         tweenFactor = Mathf.Clamp01(tweenFactor);
         OnUpdate(tweenFactor);
-        if (done) enabled = false;
+        if (done && style == Style.PingPong) direction = -direction;
+        else if (done) enabled = false;
     }
 
     public void Play(bool forward)

@@ -107,7 +107,7 @@ namespace UnityEngine
         public static void Quit()
         {
             foreach (var b in behaviours.ToArray())
-                if (b.isActiveAndEnabled) Call(b, "OnApplicationQuit");
+                if (b.started && b.isActiveAndEnabled) Call(b, "OnApplicationQuit");
             PlayerPrefs.Save();
         }
 
