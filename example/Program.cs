@@ -48,12 +48,9 @@ public static class Program
                 default: Console.WriteLine("error: unknown command " + words[0]); break;
             }
         }
-        catch (MissingException e) { Console.WriteLine("error: " + e.Message); }
         catch (TargetInvocationException e) { Console.WriteLine("error: " + e.InnerException.Message); }
         catch (Exception e) { Console.WriteLine("error: " + e.Message); }
     }
-
-    class MissingException : Exception { public MissingException(string m) : base(m) { } }
 
     static Type FindType(string name) =>
         AppDomain.CurrentDomain.GetAssemblies().SelectMany(a => { try { return a.GetTypes(); } catch { return new Type[0]; } })
@@ -69,13 +66,13 @@ public static class Program
             var type = FindType(string.Join(".", parts.Take(n)));
             if (type != null) return (type, parts.Skip(n).ToArray());
         }
-        throw new MissingException("no type in " + path);
+        throw new InvalidOperationException("no type in " + path);
     }
 
     static object Target(Type type)
     {
         var target = typeof(Component).IsAssignableFrom(type) ? Engine.FindActive(type) : null;
-        if (target == null) throw new MissingException("no active " + type.Name + " in the scene");
+        if (target == null) throw new InvalidOperationException("no active " + type.Name + " in the scene");
         return target;
     }
 
@@ -87,11 +84,11 @@ public static class Program
         foreach (var part in members)
         {
             var m = Regex.Match(part, @"^(\w+)((\[\d+\])*)$");
-            if (!m.Success) throw new MissingException("bad member " + part);
+            if (!m.Success) throw new InvalidOperationException("bad member " + part);
             string name = m.Groups[1].Value;
-            var t = first ? type : value?.GetType() ?? throw new MissingException(name + " of null");
+            var t = first ? type : value?.GetType() ?? throw new InvalidOperationException(name + " of null");
             var member = t.GetMember(name, All).FirstOrDefault(x => x is FieldInfo || x is PropertyInfo)
-                ?? throw new MissingException("no member " + name + " in " + t.Name);
+                ?? throw new InvalidOperationException("no member " + name + " in " + t.Name);
             bool isStatic = member is FieldInfo f ? f.IsStatic : ((PropertyInfo)member).GetMethod.IsStatic;
             object owner = isStatic ? null : first ? Target(type) : value;
             value = member is FieldInfo fi ? fi.GetValue(owner) : ((PropertyInfo)member).GetValue(owner);
@@ -105,10 +102,10 @@ public static class Program
     static void Call(string path, string[] args)
     {
         var (type, rest) = Split(path);
-        if (rest.Length != 1) throw new MissingException("no method " + path);
+        if (rest.Length != 1) throw new InvalidOperationException("no method " + path);
         var method = type.GetMethods(All).FirstOrDefault(m => m.Name == rest[0] && m.GetParameters().Length >= args.Length
                 && m.GetParameters().Skip(args.Length).All(p => p.IsOptional))
-            ?? throw new MissingException("no method " + rest[0] + " in " + type.Name + " taking " + args.Length + " arguments");
+            ?? throw new InvalidOperationException("no method " + rest[0] + " in " + type.Name + " taking " + args.Length + " arguments");
         var ps = method.GetParameters();
         var values = ps.Select((p, i) => i < args.Length ? Convert(args[i], p.ParameterType) : p.DefaultValue).ToArray();
         var result = method.Invoke(method.IsStatic ? null : Target(type), values);
@@ -118,7 +115,7 @@ public static class Program
     static object Convert(string arg, Type type)
     {
         if (type == typeof(GameObject))
-            return Engine.FindObject(arg) ?? throw new MissingException("no object " + arg);
+            return Engine.FindObject(arg) ?? throw new InvalidOperationException("no object " + arg);
         if (type.IsEnum) return Enum.Parse(type, arg);
         if (type == typeof(string)) return arg;
         return System.Convert.ChangeType(arg, type, CultureInfo.InvariantCulture);
@@ -132,7 +129,6 @@ public static class Program
             case GameObject go: return go.name + (go.activeInHierarchy ? " (active)" : " (inactive)");
             case UnityEngine.Object o when !o: return "null";
             case float f: return f.ToString("0.####", CultureInfo.InvariantCulture);
-            case double d: return d.ToString("0.####", CultureInfo.InvariantCulture);
             case string s: return s;
             case IEnumerable list: return "[" + string.Join(", ", list.Cast<object>().Select(Show)) + "]";
             default: return System.Convert.ToString(value, CultureInfo.InvariantCulture);

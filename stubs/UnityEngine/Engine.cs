@@ -187,7 +187,7 @@ namespace UnityEngine
             pending.Add(new Pending { owner = owner, method = method, due = now + delay, frame = frame });
 
         internal static void CancelInvoke(MonoBehaviour owner, string method) =>
-            pending.RemoveAll(p => ReferenceEquals(p.owner, owner) && p.routine == null && p.action == null && (method == null || p.method == method));
+            pending.RemoveAll(p => ReferenceEquals(p.owner, owner) && p.routine == null && p.action == null && p.method == method);
 
         internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine)
         {

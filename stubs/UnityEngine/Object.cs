@@ -156,7 +156,6 @@ namespace UnityEngine
 
         public void Invoke(string methodName, float time) => Engine.AddInvoke(this, methodName, time);
         public void CancelInvoke(string methodName) => Engine.CancelInvoke(this, methodName);
-        public void CancelInvoke() => Engine.CancelInvoke(this, null);
 
         public Coroutine StartCoroutine(string methodName) => StartCoroutine((IEnumerator)Engine.Call(this, methodName, null));
         public Coroutine StartCoroutine(IEnumerator routine) => Engine.StartCoroutine(this, routine);
