@@ -28,7 +28,7 @@ public class CustomAudioSource : MonoBehaviour
     private AudioSource source;
 
     /// <summary>
-    /// Inspector volume, scaled by the user sound volume on each change.
+    /// Inspector volume, scaled by the user sound volume at start and on each change.
     /// </summary>
     private float preferredVolume;
 
@@ -42,6 +42,7 @@ public class CustomAudioSource : MonoBehaviour
         {
             preferredVolume = source.volume;
             Subscribe();
+            HandleSoundVolumeChanged();
             
             if (AutoPlay)
             {
@@ -194,9 +195,10 @@ public class CustomAudioSource : MonoBehaviour
             source = GetComponent<AudioSource>();
         }
 
-        if (source.isPlaying)
+        if (source.isPlaying || CustomLoop)
         {
-            // Remembers to resume only when audio was actually playing at pause time.
+            // Remembers to resume when audio was playing at pause time, or for a custom loop,
+            // whose next Play was just cancelled.
             needToContinue = true;
         }
 

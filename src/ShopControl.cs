@@ -10,8 +10,8 @@ public class ShopControl : MonoBehaviour
 {
 
 	/// <summary>
-	/// Multiplier read elsewhere; reset to 1.0 in Start and raised to 1.5, 2 or 3 in LoadShowPrice
-	/// while the matching boost timer runs.
+	/// Multiplier read elsewhere; LoadShowPrice sets it to 1.0 each frame and raises it to 1.5, 2
+	/// or 3 while the matching boost timer runs.
 	/// </summary>
 	public static float ValueInapp;
 
@@ -54,14 +54,13 @@ public class ShopControl : MonoBehaviour
 	private void OnEnable()
 	{
 		AMEvents.Ad.CrossClicked += ClickOnNoAds;
-		// This handler is never removed in OnDisable, so a restore can still call LoadLateBuyItems
-		// on a disabled instance.
 		PELLATORStoreManager.onRestorePurchases += OnRestorePurchases;
 	}
 
 	private void OnDisable()
 	{
 		AMEvents.Ad.CrossClicked -= ClickOnNoAds;
+		PELLATORStoreManager.onRestorePurchases -= OnRestorePurchases;
 	}
 
 	#region For Test
@@ -267,6 +266,7 @@ public class ShopControl : MonoBehaviour
 		}
 
 		// Timer for activated inapps
+		ValueInapp = 1.0f;
 		if (StateBuy[0] == enStateBuy.BoostX1_5)
 		{
 			_ShopElements[0].LblTimer.gameObject.SetActive(true);

@@ -414,10 +414,12 @@ public class FightTests : FightTest
     [Fact]
     public void F10_Sounds()
     {
+        UserSettings.SetSoundVolume(0.5f); // as the menu's slider saves it
         EnterFight();
         var music = Sound("Music");
         var loop = Obj("Music").GetComponent<CustomAudioSource>().LoopSounds;
         Assert.True(music.isPlaying);
+        Assert.Equal(0.5f, music.volume);
         Assert.Contains(music.clip, loop);
         Assert.Contains(Sound("Smoke").clip, Obj("Smoke").GetComponent<SmokeParticles>().extinguishSounds);
         Assert.True(Sound("Smoke").isPlaying);
@@ -427,8 +429,8 @@ public class FightTests : FightTest
         Wait(0.2f);
         Assert.True(gong.isPlaying);
 
-        UserSettings.SetSoundVolume(0.5f);
-        Assert.Equal(0.5f, music.volume);
+        UserSettings.SetSoundVolume(0.25f);
+        Assert.Equal(0.25f, music.volume);
         UserSettings.SetSoundVolume(0f);
         Assert.False(music.enabled || music.isPlaying);
         UserSettings.SetSoundVolume(1f);
@@ -439,9 +441,16 @@ public class FightTests : FightTest
         Assert.Contains(music.clip, loop);
         Assert.Null(Obj("Gong"));
 
+        Obj("Music").GetComponent<CustomAudioSource>().LoopInterval = 4f; // a second's gap after each play
         NGameMenu.Instance.OnPauseButton_Click();
         Wait(Frame);
         Assert.False(music.isPlaying);
+        NGameMenu.Instance.OnPlayBackButton_Click();
+        Wait(Frame);
+        Assert.True(music.isPlaying);
+        WaitUntil(() => !music.isPlaying); // paused in the gap
+        NGameMenu.Instance.OnPauseButton_Click();
+        Wait(0.1f);
         NGameMenu.Instance.OnPlayBackButton_Click();
         Wait(Frame);
         Assert.True(music.isPlaying);

@@ -382,6 +382,25 @@ public class MenuTests : MenuTest
     }
 
     [Fact]
+    public void M12_RestoreAfterAFightReachesTheLiveShopAndAnEndedBoostStopsCounting()
+    {
+        StartCompanyFight();
+        NGameMenu.Instance.OnMenuButton_Click();
+        Wait(0.1f);
+        P.SetTimeForInapp(P.KeyPrefsInapp, P.enListParamsInapp.BoostX2, DateTime.Now.AddMinutes(5).ToString());
+        var shop = Find<ShopControl>();
+        shop.ClickRestoreiOS();
+        Wait(0.05f);
+        Assert.Equal(new[] { ShopControl.enStateBuy.None, ShopControl.enStateBuy.BoostX2, ShopControl.enStateBuy.None }, shop.StateBuy);
+        Assert.Equal(2f, ShopControl.ValueInapp);
+
+        P.SetTimeForInapp(P.KeyPrefsInapp, P.enListParamsInapp.BoostX2, DateTime.Now.AddSeconds(-1).ToString());
+        Wait(0.05f);
+        Assert.Equal(ShopControl.enStateBuy.None, shop.StateBuy[1]);
+        Assert.Equal(1f, ShopControl.ValueInapp);
+    }
+
+    [Fact]
     public void M12_StoreNotReadyShowsTheNoConnectionMessage()
     {
         OpenMenu();
