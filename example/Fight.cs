@@ -9,6 +9,32 @@ public static class Fight
 {
     static CharacterInfo_UFE Player(int player) => player == 1 ? UFE.config.player1Character : UFE.config.player2Character;
 
+    /// <summary>
+    /// The engine gives each fighter its own character: when player 2 is player 1's character, it
+    /// fights with a copy of it, moves, attack moves and hits included.
+    /// </summary>
+    public static void GiveEachFighterItsOwnCharacter()
+    {
+        if (UFE.config.player2Character == UFE.config.player1Character)
+            UFE.config.player2Character = (CharacterInfo_UFE)Copy(UFE.config.player1Character);
+    }
+
+    /// <summary>A deep copy of the character's data; its pictures, clips and strings are shared.</summary>
+    static object Copy(object value)
+    {
+        if (value is Array array)
+        {
+            var copy = (Array)array.Clone();
+            for (int i = 0; i < copy.Length; i++) copy.SetValue(Copy(array.GetValue(i)), i);
+            return copy;
+        }
+        if (value == null || value is string || value.GetType().IsValueType || value is UnityEngine.Object && value is not CharacterInfo_UFE)
+            return value;
+        var clone = Activator.CreateInstance(value.GetType());
+        foreach (var field in value.GetType().GetFields()) field.SetValue(clone, Copy(field.GetValue(value)));
+        return clone;
+    }
+
     /// <summary>The game and round 1 begin: life and gauge reset, the round time on the timer.</summary>
     public static void Begin()
     {

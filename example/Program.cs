@@ -1,6 +1,7 @@
 // The example host: does the engine's part for the game's scripts. It registers the game's scenes,
 // loads level 0 and reads commands from standard input, one a line:
-//   call Type.Method [args...]   a tap on an NGUI button (or a static method)
+//   call Type.Method [args...]   a tap on an NGUI button (or a static method); given one
+//                                argument more than the method takes, the first names the object
 //   get Type.member[.member...]  prints a value; [i] indexes an array or a list
 //   wait seconds                 runs frames of 1/60 s
 using System;
@@ -16,6 +17,7 @@ public static class Program
 {
     public const float Frame = 1f / 60f;
     const BindingFlags All = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Static | BindingFlags.Instance;
+    const BindingFlags Public = BindingFlags.Public | BindingFlags.Static | BindingFlags.Instance;
 
     public static void Main()
     {
@@ -69,12 +71,19 @@ public static class Program
         throw new InvalidOperationException("no type in " + path);
     }
 
-    static object Target(Type type)
+    /// <summary>The scene's active component of that type, or the one on the active object of that name.</summary>
+    static object Target(Type type, string objectName = null)
     {
-        var target = typeof(Component).IsAssignableFrom(type) ? Engine.FindActive(type) : null;
-        if (target == null) throw new InvalidOperationException("no active " + type.Name + " in the scene");
+        var target = !typeof(Component).IsAssignableFrom(type) ? null
+            : objectName == null ? Engine.FindActive(type)
+            : Engine.FindObject(objectName) is { activeInHierarchy: true } go ? go.GetComponent(type) : null;
+        if (target == null) throw new InvalidOperationException("no active " + type.Name + " " + (objectName == null ? "in the scene" : "on " + objectName));
         return target;
     }
+
+    static MethodInfo FindMethod(Type type, string name, int args) =>
+        type.GetMethods(Public).FirstOrDefault(m => m.Name == name && m.GetParameters().Length >= args
+            && m.GetParameters().Skip(args).All(p => p.IsOptional));
 
     static object Get(string path)
     {
@@ -103,12 +112,18 @@ public static class Program
     {
         var (type, rest) = Split(path);
         if (rest.Length != 1) throw new InvalidOperationException("no method " + path);
-        var method = type.GetMethods(All).FirstOrDefault(m => m.Name == rest[0] && m.GetParameters().Length >= args.Length
-                && m.GetParameters().Skip(args.Length).All(p => p.IsOptional))
-            ?? throw new InvalidOperationException("no method " + rest[0] + " in " + type.Name + " taking " + args.Length + " arguments");
+        string objectName = null;
+        var method = FindMethod(type, rest[0], args.Length);
+        if (method == null && args.Length > 0)
+        {
+            method = FindMethod(type, rest[0], args.Length - 1);
+            if (method is { IsStatic: false }) { objectName = args[0]; args = args.Skip(1).ToArray(); }
+            else method = null;
+        }
+        if (method == null) throw new InvalidOperationException("no public method " + rest[0] + " in " + type.Name + " taking " + args.Length + " arguments");
         var ps = method.GetParameters();
         var values = ps.Select((p, i) => i < args.Length ? Convert(args[i], p.ParameterType) : p.DefaultValue).ToArray();
-        var result = method.Invoke(method.IsStatic ? null : Target(type), values);
+        var result = method.Invoke(method.IsStatic ? null : Target(type, objectName), values);
         if (method.ReturnType != typeof(void)) Console.WriteLine(Show(result));
     }
 

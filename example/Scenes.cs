@@ -102,7 +102,6 @@ public static class Scenes
                 NameLocation = config.stages[i].stageName,
                 IconLocation = Add<UITexture>(location),
                 IconEnemy = new UITexture[2],
-                DifficultyLocation = new[] { Obj("Difficulty", location) },
                 CharEnemy = new CharacterInfo_UFE[2],
             };
             for (int j = 0; j < 2; j++)
@@ -200,7 +199,6 @@ public static class Scenes
         var energyShown = Tex("EnergyBarShown", energy.gameObject);
         Flash(energyShown, 0.5f);
         energy.ProgressEnergy = new[] { Tex("EnergyBar", energy.gameObject), energyShown };
-        energy.LabelTime = new[] { Label("EnergyTime", energy.gameObject) };
         var energyIcon = Tex("IconEnergy", energy.gameObject);
         energy.IconEnergy_Scale = Scale(energyIcon, 0.2f, 1.3f);
         energy.IconEnergy_Color = Flash(energyIcon, 0.2f);
@@ -237,6 +235,8 @@ public static class Scenes
         settings.MusicDisable = Obj("MusicOff", settings.gameObject);
         settings.Sound = Add<UISlider>(Obj("SoundSlider", settings.gameObject));
         settings.Music = Add<UISlider>(Obj("MusicSlider", settings.gameObject));
+        settings.Sound.onChange.Add(new EventDelegate(settings, "SetSoundVolume"));
+        settings.Music.onChange.Add(new EventDelegate(settings, "SetMusicVolume"));
 
         SelectLabels(root, "MenuLabel", GlobalSelect.enScene.menu);
 
@@ -275,6 +275,7 @@ public static class Scenes
 
     static void Fight()
     {
+        global::Fight.GiveEachFighterItsOwnCharacter();
         var config = UFE.config;
         var menu = Add<NGameMenu>(Obj("NGameMenu"));
         menu.restartButton = Button("ButtonRestart", menu.gameObject);
@@ -291,7 +292,6 @@ public static class Scenes
         var hud = gui.gameObject;
         gui.SpecAttackButton = Add<UISprite>(Button("ButtonSpec", hud));
         gui.ComboAttackButton = Add<UISprite>(Button("ButtonCombo", hud));
-        gui.BattleButtons = Obj("BattleButtons", hud);
         gui.ArmorButton = Button("ButtonArmor", hud);
         gui.p1HPBar = Tex("P1HP", hud);
         gui.p1HPBarTween = Fade(gui.p1HPBar, 0.2f, 1f, 0.3f);
@@ -300,7 +300,6 @@ public static class Scenes
         gui.p1Armor = Tex("P1Armor", hud);
         gui.p1ArmorTween = Fade(gui.p1Armor, 0.2f, 1f, 0.3f);
         gui.p1win1Txtr = Tex("P1Win1", hud);
-        gui.p1win2Txtr = Tex("P1Win2", hud);
         gui.Player_1_Text = Tex("P1Portrait", hud);
         Blink(gui.Player_1_Text, 0.3f);
         gui.p2HPBar = Tex("P2HP", hud);
@@ -308,10 +307,9 @@ public static class Scenes
         gui.p2GaugeBar = Tex("P2Gauge", hud);
         gui.p2GaugeBarTween = Blink(gui.p2GaugeBar, 0.3f);
         gui.p2win1Txtr = Tex("P2Win1", hud);
-        gui.p2win2Txtr = Tex("P2Win2", hud);
         gui.Player_2_Text = Tex("P2Portrait", hud);
         Blink(gui.Player_2_Text, 0.3f);
-        foreach (var marker in new[] { gui.p1win1Txtr, gui.p1win2Txtr, gui.p2win1Txtr, gui.p2win2Txtr }) marker.enabled = false;
+        foreach (var marker in new[] { gui.p1win1Txtr, gui.p2win1Txtr }) marker.enabled = false;
         gui._Timer = Label("Timer", hud);
         gui.SprtTimer = Tex("TimerBack", hud);
         Blink(gui.SprtTimer, 0.3f);
@@ -386,7 +384,6 @@ public static class Scenes
             levels.ListLevels.Add(new GameObject(stage.stageName) { tag = stage.stageName });
 
         var tutorial = Add<TutorialControl>(Obj("Tutorial"));
-        tutorial.AttackButtonsTween = Scale(Add<UIWidget>(Obj("AttackButtonsHint", tutorial.gameObject)), 0.3f, 1.2f);
         tutorial.Joystic = Obj("JoystickHint", tutorial.gameObject);
         tutorial.JoysticTween = Scale(Add<UIWidget>(tutorial.Joystic), 0.3f, 1.2f);
 

@@ -17,10 +17,10 @@ public abstract class FightTest : GameTest
         Assert.True(done());
     }
 
-    /// <summary>Char (1) picked in the mode, play tapped, and the frame that loads the fight run.</summary>
-    protected void EnterFight(bool tournament = false)
+    /// <summary>The character picked in the mode, play tapped, and the frame that loads the fight run.</summary>
+    protected void EnterFight(bool tournament = false, int character = 1)
     {
-        PickCharacter(1, tournament);
+        PickCharacter(character, tournament);
         SelectModeGame.Inst.NextClickPlay();
         WaitUntil(() => Application.loadedLevelName == "FNgame");
     }
@@ -133,6 +133,23 @@ public class FightTests : FightTest
         Wait(Frame);
         Assert.Equal("2", gui.LblCountRound.text);
         Assert.Equal("3", gui.LblScore.text);
+    }
+
+    [Fact]
+    public void F2_MirrorMatch_EachFighterHasItsOwnLifeAndPlayerTwosWinIsALoss()
+    {
+        PlayerPrefs.SetInt(P.KeyPrefsUnlockNewChar, 1);
+        EnterFight(true, 2); // the tower's first enemy is Bora, player 1's character
+        Assert.Equal(UFE.config.player1Character.characterName, Enemy.characterName);
+        Fight.Hit(2, 300);
+        Wait(Frame);
+        Assert.Equal(1f, Gui.p1HPBar.fillAmount);
+        Assert.Equal(0.7f, Gui.p2HPBar.fillAmount, 3);
+        Fight.GameWon(2);
+        Assert.Equal(NGameMenu.NGameMenuState.Loss, State);
+        Assert.True(Gui.WidgetLose.activeSelf);
+        Assert.False(Gui.WidgetWin.activeSelf);
+        Assert.Equal(0, PlayerPrefs.GetInt(P.KeyPrefsCountWinEnemy));
     }
 
     [Fact]

@@ -333,8 +333,8 @@ public class MenuTests : MenuTest
         Assert.InRange(tower._Tower.transform.localPosition.y, -110 - 200 * position, -100 - 200 * position);
         Assert.Equal(1f, enemy.IconEnemy[1].alpha);
         Assert.Equal("FNgame", Application.loadedLevelName);
-        Assert.Same(enemy.CharEnemy[1], UFE.config.player2Character);
         Assert.Same(enemy.CharEnemy[1], UFE.config.p2CharStorage);
+        Assert.Equal(enemy.CharEnemy[1].characterName, UFE.config.player2Character.characterName); // at 2, a copy of Arin
         Assert.Equal(stage, UFE.config.selectedStage.stageName);
         Assert.Equal(ai, UFE.config.aiOptions.inputFrequency);
         Assert.Equal(time, UFE.config.roundOptions.timer);
@@ -444,15 +444,14 @@ public class MenuTests : MenuTest
         Assert.Equal(0.4f, settings.Music.value);
         Assert.Equal(1f, settings.Sound.value);
 
-        settings.Sound.value = 0f;
-        settings.SetSoundVolume();
+        settings.Sound.value = 0f; // the slider moved: its onChange saves the volume
         Assert.Equal(0f, UserSettings.SoundVolume);
         Assert.False(settings.SoundEnable.activeSelf);
         Assert.True(settings.SoundDisable.activeSelf);
         Assert.Equal(0f, UFE.soundFXVolume);
 
         settings.Music.value = 0.7f;
-        settings.SetMusicVolume();
+        Assert.True(settings.MusicEnable.activeSelf);
         Assert.Equal(0.7f, UFE.musicVolume);
         settings.MusicButtonClick();
         Assert.Equal(0f, UserSettings.MusicVolume);

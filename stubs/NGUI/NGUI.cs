@@ -35,7 +35,21 @@ public class UILabel : UIWidget
 
 public class UISlider : MonoBehaviour
 {
-    public float value = 1f;
+    float current = 1f;
+
+    /// <summary>Run when the value changes.</summary>
+    public List<EventDelegate> onChange = new List<EventDelegate>();
+
+    public float value
+    {
+        get => current;
+        set
+        {
+            if (current == value) return;
+            current = value;
+            foreach (var d in onChange) d.Execute();
+        }
+    }
 
     /// <summary>Redraws the slider after its value was set from code; there is nothing to draw here.</summary>
     public void ForceUpdate() { }

@@ -100,7 +100,6 @@ public class InputEvents
 
 public class ControlsScript
 {
-    public CharacterInfo_UFE myInfo;
 }
 
 /// <summary>
@@ -162,7 +161,7 @@ public static class UFE
     public static void SetSoundFXVolume(float volume) => soundFXVolume = volume;
     public static void SetMusicVolume(float volume) => musicVolume = volume;
 
-    public static ControlsScript GetPlayer1ControlsScript() => new ControlsScript { myInfo = config.player1Character };
+    public static ControlsScript GetPlayer1ControlsScript() => new ControlsScript();
 
     public static AbstractInputController GetPlayer1Controller()
     {

@@ -56,7 +56,6 @@ namespace UnityEngine
     public struct ParticleCollisionEvent
     {
         public Component colliderComponent;
-        public Vector3 intersection;
     }
 
     public class ParticleSystem : Component
@@ -74,7 +73,7 @@ namespace UnityEngine
         {
             collisions.Clear();
             for (int i = 0; i < particles; i++)
-                collisions.Add((other, new ParticleCollisionEvent { colliderComponent = other.transform, intersection = other.transform.position }));
+                collisions.Add((other, new ParticleCollisionEvent { colliderComponent = other.transform }));
         }
 
         public int GetSafeCollisionEventSize() => collisions.Count;
@@ -100,7 +99,6 @@ namespace UnityEngine
     public static class Input
     {
         static readonly List<Touch> current = new List<Touch>();
-        static readonly HashSet<KeyCode> keysDown = new HashSet<KeyCode>();
         static bool mouse, mouseDown;
 
         public static Touch[] touches => current.ToArray();
@@ -122,8 +120,8 @@ namespace UnityEngine
             mousePosition = new Vector3(x, y, 0);
         }
 
-        public static void SetKeyDown(KeyCode key) => keysDown.Add(key);
-        public static bool GetKeyDown(KeyCode key) => keysDown.Contains(key);
+        /// <summary>There is no keyboard here: no key is pressed.</summary>
+        public static bool GetKeyDown(KeyCode key) => false;
         public static bool GetMouseButton(int button) => button == 0 && mouse;
         public static bool GetMouseButtonDown(int button) => button == 0 && mouseDown;
 
@@ -132,11 +130,10 @@ namespace UnityEngine
             current.RemoveAll(t => t.phase == TouchPhase.Ended || t.phase == TouchPhase.Canceled);
             for (int i = 0; i < current.Count; i++)
                 if (current[i].phase == TouchPhase.Began) current[i] = new Touch { fingerId = current[i].fingerId, position = current[i].position, phase = TouchPhase.Stationary };
-            keysDown.Clear();
             mouseDown = false;
         }
 
-        internal static void Reset() { current.Clear(); keysDown.Clear(); mouse = mouseDown = false; mousePosition = default; }
+        internal static void Reset() { current.Clear(); mouse = mouseDown = false; mousePosition = default; }
     }
 
     public static class PlayerPrefs
@@ -168,7 +165,6 @@ namespace UnityEngine
         public static void SetString(string key, string value) { DeleteKey(key); S.Strings[key] = value; }
         public static bool HasKey(string key) => S.Ints.ContainsKey(key) || S.Floats.ContainsKey(key) || S.Strings.ContainsKey(key);
         public static void DeleteKey(string key) { S.Ints.Remove(key); S.Floats.Remove(key); S.Strings.Remove(key); }
-        public static void DeleteAll() => store = new Store();
         public static void Save() => File.WriteAllText(file, JsonSerializer.Serialize(S, new JsonSerializerOptions { WriteIndented = true, Encoder = System.Text.Encodings.Web.JavaScriptEncoder.UnsafeRelaxedJsonEscaping }));
     }
 

@@ -127,7 +127,6 @@ namespace UnityEngine
         public Quaternion rotation;
 
         public Vector3 position => parent is null ? localPosition : parent.position + localPosition;
-        public int childCount => children.Count;
         public Transform GetChild(int index) => children[index];
 
         public void SetParent(Transform newParent)
