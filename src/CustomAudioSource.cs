@@ -71,9 +71,9 @@ public class CustomAudioSource : MonoBehaviour
         }
     }
 
-    void OnDisable()
+    void OnDestroy()
     {
-        // Subscription happens once in Start, so re-enabling the object does not resubscribe.
+        // Subscription happens once in Start, so it is kept while the object is disabled.
         Unsubscribe();
     }
 

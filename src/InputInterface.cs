@@ -31,6 +31,11 @@ public class InputInterface : MonoBehaviour
         UFE.OnGameBegin += OnGameBegin;
     }
 
+    void OnDestroy()
+    {
+        UFE.OnGameBegin -= OnGameBegin;
+    }
+
     void Start()
     {
         CountComboClick = 0;

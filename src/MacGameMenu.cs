@@ -246,7 +246,7 @@ public class MacGameMenu : MonoBehaviour {
 	}
 
 	public void SetMenuStyle(){
-		// allLabels is never filled in this class, so this loop needs it assigned first.
+		allLabels = new UILabel[] { BackButton, RestartButton, ExitButton, NextLevel };
 		for (int i = 0; i < allLabels.Length; i++) {
 			if(GlobalMenuSetting.Instance.FontStyle == GlobalMenuSetting.enStyle.normal){
 				allLabels[i].fontStyle = FontStyle.Normal;

@@ -297,7 +297,22 @@ public static class PlayerPrefsController  {
             Tag_OPEN_ = DAMAGE_MODIF_TAG;
             Tag_CLOSE_ = DAMAGE_MODIF_TAG_;
         }
-      
+        if (_param == enListParams.Tourn_Pos)
+        {
+            Tag_OPEN_ = TOURN_POS_TAG;
+            Tag_CLOSE_ = TOURN_POS_TAG_;
+        }
+        if (_param == enListParams.Credits_Life)
+        {
+            Tag_OPEN_ = CREDITS_LIFE_TAG;
+            Tag_CLOSE_ = CREDITS_LIFE_TAG_;
+        }
+        if (_param == enListParams.Score)
+        {
+            Tag_OPEN_ = SCORE_TAG;
+            Tag_CLOSE_ = SCORE_TAG_;
+        }
+
 
         // Null or empty values are refused and nothing is written, so an existing entry keeps its
         // old value.

@@ -118,14 +118,17 @@ public class ResetToDeffValueCharacters : MonoBehaviour {
         {
             for (int i = 0; i < moves.Length; i++)
             {
+                string damages_ = PlayerPrefsController.DEFAULT_DAMAGE_CHAR;
                 for (int k = 0; k < moves[i].hits.Length; k++)
                 {
-                    // Every hit of a move gets the first value found for that move name. Duplicate
-                    // tags later in the string are never reached.
-                    string value_ = GetValueFromTag(PlayerPrefsController.DEFAULT_DAMAGE_CHAR, "<" + moves[i].moveName + ">", "</" + moves[i].moveName + ">");
+                    // Hit k gets the move's k-th value, one per hit as the backup lists them; a hit
+                    // with no value of its own keeps its damage.
+                    string value_ = GetValueFromTag(damages_, "<" + moves[i].moveName + ">", "</" + moves[i].moveName + ">");
                     if (value_ != string.Empty && !string.IsNullOrEmpty(value_))
                     {
                         moves[i].hits[k].damageOnHit = float.Parse(value_);
+                        string close_ = "</" + moves[i].moveName + ">";
+                        damages_ = damages_.Substring(damages_.IndexOf(close_) + close_.Length);
                     }
                 }
             }

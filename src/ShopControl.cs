@@ -335,6 +335,8 @@ public class ShopControl : MonoBehaviour
 					DateTime dt = new DateTime();
 					PlayerPrefsController.SetTimeForInapp(PlayerPrefsController.KeyPrefsInapp, PlayerPrefsController.enListParamsInapp.BoostX2, dt.ToString());
 					StateBuy[1] = enStateBuy.None;
+					// 2x had locked the 1.5x item too.
+					GUISetStateItem_Reset(0);
 					GUISetStateItem_Reset(1);
 				}
 			}
@@ -346,6 +348,9 @@ public class ShopControl : MonoBehaviour
 					DateTime dt = new DateTime();
 					PlayerPrefsController.SetTimeForInapp(PlayerPrefsController.KeyPrefsInapp, PlayerPrefsController.enListParamsInapp.BoostX3, dt.ToString());
 					StateBuy[2] = enStateBuy.None;
+					// 3x had locked every item.
+					GUISetStateItem_Reset(0);
+					GUISetStateItem_Reset(1);
 					GUISetStateItem_Reset(2);
 				}
 			}
@@ -486,9 +491,8 @@ public class ShopControl : MonoBehaviour
 
 		if (PELLATORStoreManager.Instance.nonconsumables[0].id == item.id)                         //4 NoAds
 		{
-			// NoAds is stored in slot 2, overwriting any BoostX3 state there.
-			StateBuy[2] = enStateBuy.NoAds;
-			SaveBuyInapp(StateBuy[2]);
+			// NoAds takes no boost slot, so a running 3x boost keeps its state.
+			SaveBuyInapp(enStateBuy.NoAds);
 			//event purchase completed
 			AnalytiAll.EventManager.InappPurchaseCompleted(item.id);
 		}

@@ -34,7 +34,7 @@ public class SpecialOffer : MonoBehaviour
 		}
 		if (Time.realtimeSinceStartup >= Timer)
 		{
-			Timer += 90f;
+			Timer = Time.realtimeSinceStartup + 90f;
 			this.ShowOffer();
 		}
 		else

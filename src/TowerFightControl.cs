@@ -29,13 +29,14 @@ public class TowerFightControl : MonoBehaviour {
 
 		/// <summary>
 		/// Polled every frame while the widget is shown; once the player icon rises above the
-		/// current location icon the tower tween stops and the scene load is scheduled.
+		/// current location icon the tower tween stops and the scene load is scheduled, once, as
+		/// the stopped tween is no longer checked.
 		/// </summary>
 		private void CheckMoveTower() {
 				PositionInTower = PlayerPrefsController.GetValueInt( PlayerPrefsController.KeyPrefsPosTournament );
 				PositionWinEnemy = PlayerPrefsController.GetValueInt( PlayerPrefsController.KeyPrefsPosWinEnemy );
 
-				if(_MyIconPers.transform.position.y > _ListEnemies[PositionInTower].IconLocation.transform.position.y ) {
+				if(_Tower.enabled && _MyIconPers.transform.position.y > _ListEnemies[PositionInTower].IconLocation.transform.position.y ) {
 						_Tower.enabled = false;
 						// Tower position indexes _ListEnemies and the beaten-enemy count indexes
 						// IconEnemy, so both saved values must stay inside those arrays.

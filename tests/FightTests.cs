@@ -256,7 +256,7 @@ public class FightTests : FightTest
         Fight.GameWon(1);
         Status.CustomNextPlay();
         WaitForReload();
-        Assert.Contains(Enemy, UFE.config.characters);
+        Assert.Contains(Enemy.characterName, UFE.config.characters.Select(c => c.characterName)); // a mirror match copies player 1
         Assert.Contains(UFE.config.selectedStage, UFE.config.stages);
         Assert.Equal(NGameMenu.NGameMenuState.Game, State);
     }

@@ -18,8 +18,12 @@ public class MenuRulesTests : MenuTest
         P.SaveStatsChar_("pers1", P.enListParams.ID_Pac_Speed, "3");
         P.SaveStatsChar_("pers1", P.enListParams.Level, ""); // refused
         Assert.Equal("<hp_char>1</hp_char><speed_char>3</speed_char><level_char>0.3</level_char>", Pers1());
+        P.SaveStatsChar_("pers1", P.enListParams.Score, "7");
+        P.SaveStatsChar_("pers1", P.enListParams.Credits_Life, "2");
+        Assert.StartsWith("<creditsLife>2</creditsLife><score>7</score><hp_char>", Pers1());
         var stats = P.GetStatsChar_("pers1");
         Assert.Equal((0.3f, 3, 1, -1), (stats._level, stats._ID_pac_speed, stats._ID_pac_hp, stats._ID_pac_damage));
+        Assert.Equal((2, 7), (stats._creditsLife, stats._score));
     }
 
     [Fact]
@@ -106,7 +110,7 @@ public class MenuRulesTests : MenuTest
 
         ResetToDeffValueCharacters.Inst.ResetModifValueForCharacter(fighter, true, false, true);
         Assert.Equal(20f, punch.hits[0].damageOnHit);
-        Assert.Equal(new[] { 45f, 45f }, confirm.hits.Select(h => h.damageOnHit)); // a move's first default for every hit
+        Assert.Equal(new[] { 45f, 50f }, confirm.hits.Select(h => h.damageOnHit)); // each hit its own default
         Assert.Equal(1000f, fighter.lifePoints);
     }
 
@@ -181,13 +185,13 @@ public class MenuRulesTests : MenuTest
         OpenMenu();
         PELLATORStoreManager.Instance.AnswerPaidForTest();
         var shop = Find<ShopControl>();
-        shop.ClickOnBoostX1_5();
+        shop.ClickOnBoostX3();
         Wait(0.05f);
-        P.SetTimeForInapp(P.KeyPrefsInapp, P.enListParamsInapp.BoostX1_5, DateTime.Now.AddMinutes(-1).ToString());
+        P.SetTimeForInapp(P.KeyPrefsInapp, P.enListParamsInapp.BoostX3, DateTime.Now.AddMinutes(-1).ToString());
         Wait(0.05f);
-        Assert.Equal(ShopControl.enStateBuy.None, shop.StateBuy[0]);
-        Assert.Equal(default, BoostEnd(P.enListParamsInapp.BoostX1_5));
-        Assert.Equal(new[] { false, false, false }, Locked(shop));
-        Assert.False(shop._ShopElements[0].LblTimer.gameObject.activeSelf);
+        Assert.Equal(ShopControl.enStateBuy.None, shop.StateBuy[2]);
+        Assert.Equal(default, BoostEnd(P.enListParamsInapp.BoostX3));
+        Assert.Equal(new[] { false, false, false }, Locked(shop)); // the items the 3x boost locked too
+        Assert.False(shop._ShopElements[2].LblTimer.gameObject.activeSelf);
     }
 }

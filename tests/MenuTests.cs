@@ -71,7 +71,7 @@ public class MenuTests : MenuTest
         var offer = SpecialOffer.Instance;
         Assert.True(offer.gameObject.activeSelf);
         Assert.False(offer.NGUIObj.activeSelf);
-        Assert.Equal(90f, SpecialOffer.Timer);
+        Assert.InRange(SpecialOffer.Timer, 90f, 90.1f);
         offer.CloseOffer();
         Assert.False(offer.gameObject.activeSelf);
         Assert.True(offer.NGUIObj.activeSelf);
@@ -81,7 +81,15 @@ public class MenuTests : MenuTest
         Wait(0.1f);
         Assert.False(SpecialOffer.Instance.gameObject.activeSelf);
         Assert.True(SpecialOffer.Instance.NGUIObj.activeSelf);
-        Assert.Equal(90f, SpecialOffer.Timer);
+        Assert.InRange(SpecialOffer.Timer, 90f, 90.1f);
+
+        Wait(200f); // long past the timer: shown once, then 90 s ahead of now
+        Engine.LoadLevel(1);
+        Wait(0.1f);
+        Assert.True(SpecialOffer.Instance.gameObject.activeSelf);
+        Engine.LoadLevel(1);
+        Wait(0.1f);
+        Assert.False(SpecialOffer.Instance.gameObject.activeSelf);
 
         PELLATORStoreManager.Instance.nonconsumables[0].bought = true; // no-ads owned: hidden, timer kept
         SpecialOffer.Timer = 0f;
