@@ -101,7 +101,7 @@ public class FightEngine : MonoBehaviour
     void Update()
     {
         UFE.GetPlayer1Controller().Clear();
-        if (InputInterface.xz) InputInterface.xz.UpdateButInput();
+        if (InputInterface.Inst) InputInterface.Inst.UpdateButInput();
     }
 }
 

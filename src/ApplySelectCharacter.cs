@@ -46,12 +46,12 @@ public class ApplySelectCharacter : MonoBehaviour
 				_LockStatChars[i].ObjLock.SetActive(false);
 			}
 		}
-		int @valueInt = PlayerPrefsController.GetValueInt(PlayerPrefsController.KeyPrefsUnlockNewChar);
+		int unlockChar = PlayerPrefsController.GetValueInt(PlayerPrefsController.KeyPrefsUnlockNewChar);
 		// Wins still needed, counted down from 10; 3 stored wins shows "x 7".
-		int num = 10 - PlayerPrefsController.GetValueInt(PlayerPrefsController.KeyPrefsCountWinEnemy);
-		if (valueInt >= 0 && valueInt < _LockStatChars.Length)
+		int winsToUnlock = 10 - PlayerPrefsController.GetValueInt(PlayerPrefsController.KeyPrefsCountWinEnemy);
+		if (unlockChar >= 0 && unlockChar < _LockStatChars.Length)
 		{
-			_LockStatChars[valueInt].LblNeedCountUnlock.text = "x " + num.ToString();
+			_LockStatChars[unlockChar].LblNeedCountUnlock.text = "x " + winsToUnlock.ToString();
 		}
 		
 	}
@@ -86,34 +86,34 @@ public class ApplySelectCharacter : MonoBehaviour
 			
 				UFE.config.p1CharStorage = this._CharList[CharacterPrefs.CurrentPlayer].CharUFE;
 				UFE.config.player1Character = this._CharList[CharacterPrefs.CurrentPlayer].CharUFE;
-				int num = 0;
-				int num2 = 0;
+				int idxEnemy = 0;
+				int countDraws = 0;
 				// Up to 10 random draws look for an opponent other than the player; if all match,
 				// it uses 0, or a random index from 1 when the player is 0.
 				do
 				{
-					num = ((UFE.config.characters.Length <= 0) ? 0 : (UnityEngine.Random.Range(0, 1000) % UFE.config.characters.Length));
-					num2++;
+					idxEnemy = ((UFE.config.characters.Length <= 0) ? 0 : (UnityEngine.Random.Range(0, 1000) % UFE.config.characters.Length));
+					countDraws++;
 				}
-				while (num == CharacterPrefs.CurrentPlayer && num2 < 10);
-				if (num == CharacterPrefs.CurrentPlayer)
+				while (idxEnemy == CharacterPrefs.CurrentPlayer && countDraws < 10);
+				if (idxEnemy == CharacterPrefs.CurrentPlayer)
 				{
 					if (CharacterPrefs.CurrentPlayer > 0)
 					{
-						num = 0;
+						idxEnemy = 0;
 					}
 					else
 					{
-						num = 1 + UnityEngine.Random.Range(0, 1000) % (UFE.config.characters.Length - 1);
+						idxEnemy = 1 + UnityEngine.Random.Range(0, 1000) % (UFE.config.characters.Length - 1);
 					}
 				}
 				UFE.config.aiOptions.inputFrequency = CharacterPrefs.GetInputFrequency(CharacterPrefs.enLevelAI.Normal);//0.9f;
 				// Round time uses the first entry, 99.
 				UFE.config.roundOptions.timer = CharacterPrefs._ListTimeRound[0];
-				UFE.config.player2Character = UFE.config.characters[num];
-				UFE.config.p2CharStorage = UFE.config.characters[num];
-				int num3 = (UFE.config.stages.Length <= 0) ? 0 : (UnityEngine.Random.Range(0, 1000) % UFE.config.stages.Length);
-				UFE.config.selectedStage = UFE.config.stages[num3];
+				UFE.config.player2Character = UFE.config.characters[idxEnemy];
+				UFE.config.p2CharStorage = UFE.config.characters[idxEnemy];
+				int idxStage = (UFE.config.stages.Length <= 0) ? 0 : (UnityEngine.Random.Range(0, 1000) % UFE.config.stages.Length);
+				UFE.config.selectedStage = UFE.config.stages[idxStage];
 				UnityEngine.Debug.Log("You select character is " + match.Groups[1].Value);
 				UpgradeCharacter.Inst.Init();
 				SelectModeGame.Inst.NextClickUpgrade();

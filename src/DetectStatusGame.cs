@@ -148,12 +148,12 @@ public class DetectStatusGame : MonoBehaviour
 	{
 		if (PlayerPrefsController.GetValueString(PlayerPrefsController.KeyPrefsSelectModeGame).CompareTo(SelectModeGame.enListModeGame.Company.ToString()) == 0)
 		{
-			int num = 0;
-			num = ((UFE.config.characters.Length <= 0) ? 0 : (UnityEngine.Random.Range(0, 1000) % UFE.config.characters.Length));
-			UFE.config.p2CharStorage = UFE.config.characters[num];
-			UFE.config.player2Character = UFE.config.characters[num];
-			int num2 = (UFE.config.stages.Length <= 0) ? 0 : (UnityEngine.Random.Range(0, 1000) % UFE.config.stages.Length);
-			UFE.config.selectedStage = UFE.config.stages[num2];
+			int IdxChar = 0;
+			IdxChar = ((UFE.config.characters.Length <= 0) ? 0 : (UnityEngine.Random.Range(0, 1000) % UFE.config.characters.Length));
+			UFE.config.p2CharStorage = UFE.config.characters[IdxChar];
+			UFE.config.player2Character = UFE.config.characters[IdxChar];
+			int IdxStage = (UFE.config.stages.Length <= 0) ? 0 : (UnityEngine.Random.Range(0, 1000) % UFE.config.stages.Length);
+			UFE.config.selectedStage = UFE.config.stages[IdxStage];
 			CustomLevelLoader.LoadLevel((Enum)SceneNames.Fight);
 			return;
 		}
@@ -165,11 +165,11 @@ public class DetectStatusGame : MonoBehaviour
 		}
 		PlayerPrefsController.SavePositionInTournament(PlayerPrefsController.KeyPrefsCountWinEnemy, 0);
 		PlayerPrefsController.SavePositionInTournament(PlayerPrefsController.KeyPrefsPosTournament, 0);
-		int num3 = PlayerPrefsController.GetValueInt(PlayerPrefsController.KeyPrefsUnlockNewChar);
+		int UnlockChar = PlayerPrefsController.GetValueInt(PlayerPrefsController.KeyPrefsUnlockNewChar);
 		// The unlock value never goes past the character list length.
-		if (num3 + 1 <= ApplySelectCharacter.Inst._CharList.Length)
+		if (UnlockChar + 1 <= ApplySelectCharacter.Inst._CharList.Length)
 		{
-			PlayerPrefsController.SavePositionInTournament(PlayerPrefsController.KeyPrefsUnlockNewChar, num3 + 1);
+			PlayerPrefsController.SavePositionInTournament(PlayerPrefsController.KeyPrefsUnlockNewChar, UnlockChar + 1);
 		}
 		else
 		{
@@ -184,7 +184,7 @@ public class DetectStatusGame : MonoBehaviour
 	{
 		if (PlayerPrefsController.GetValueString(PlayerPrefsController.KeyPrefsSelectModeGame).CompareTo(SelectModeGame.enListModeGame.Tournament.ToString()) == 0)
 		{
-			int num = PlayerPrefsController.GetValueInt(PlayerPrefsController.KeyPrefsPosTournament);
+			int PosTournament = PlayerPrefsController.GetValueInt(PlayerPrefsController.KeyPrefsPosTournament);
 			int PosWinEnemy = PlayerPrefsController.GetValueInt(PlayerPrefsController.KeyPrefsPosWinEnemy);
 			// After a win the stored position is stepped back to the enemy just beaten: the one
 			// before at this location, or the last of the location before when the win moved on.
@@ -192,12 +192,12 @@ public class DetectStatusGame : MonoBehaviour
 			{
 				if (PosWinEnemy > 0)
 					PosWinEnemy--;
-				else if (num > 0)
-					PosWinEnemy = TowerFightControl.Inst._ListEnemies[--num].CharEnemy.Length - 1;
+				else if (PosTournament > 0)
+					PosWinEnemy = TowerFightControl.Inst._ListEnemies[--PosTournament].CharEnemy.Length - 1;
 			}
-			UFE.config.p2CharStorage = TowerFightControl.Inst._ListEnemies[num].CharEnemy[PosWinEnemy];
-			UFE.config.player2Character = TowerFightControl.Inst._ListEnemies[num].CharEnemy[PosWinEnemy];
-			UFE.config.selectedStage = UFE.config.stages[TowerFightControl.Inst.GetIndexStageForTourbament(num)];
+			UFE.config.p2CharStorage = TowerFightControl.Inst._ListEnemies[PosTournament].CharEnemy[PosWinEnemy];
+			UFE.config.player2Character = TowerFightControl.Inst._ListEnemies[PosTournament].CharEnemy[PosWinEnemy];
+			UFE.config.selectedStage = UFE.config.stages[TowerFightControl.Inst.GetIndexStageForTourbament(PosTournament)];
 			CustomLevelLoader.LoadLevel((Enum)SceneNames.Fight);
 			return;
 		}

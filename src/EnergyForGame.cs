@@ -79,10 +79,10 @@ public class EnergyForGame : MonoBehaviour
 		// energy.
 		if (!EnergyForGame.FreezTimeEnergy)
 		{
-			DateTime d = DateTime.Now;
+			DateTime now = DateTime.Now;
 			DateTime lastTime = this._Energy.LastTime;
 			lastTime = lastTime.AddMinutes((double)this.STEP_TIME);
-			if (DateTime.Compare(d, lastTime) > 0)
+			if (DateTime.Compare(now, lastTime) > 0)
 			{
 				this._Energy.CountEnergy = EnergyForGame.DEFF_VALUE_ENERGY;
 			}

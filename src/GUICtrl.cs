@@ -164,7 +164,7 @@ public class GUICtrl : MonoBehaviour
         {
             // Stored armor as a share of half the fighter's life; for example 50 armor with 200
             // life gives 50 / 100 = 0.5. Any positive value shows the armor button.
-            float Test = PlayerPrefsController.GetValueFloat(PlayerPrefsController.KeyPrefsCountArmor) / (UFE.config.player1Character.lifePoints / 2f);
+            float ShareArmor = PlayerPrefsController.GetValueFloat(PlayerPrefsController.KeyPrefsCountArmor) / (UFE.config.player1Character.lifePoints / 2f);
             ProgressArmor.fillAmount = 0;
             CompanyGameMode = false;
             WidgetScore.SetActive(false);
@@ -173,7 +173,7 @@ public class GUICtrl : MonoBehaviour
 
             SetCountWinShow();
 
-            if (Test > 0)
+            if (ShareArmor > 0)
                 ArmorButton.SetActive(true);
             else
                 ArmorButton.SetActive(false);

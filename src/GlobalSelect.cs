@@ -10,7 +10,7 @@ public class GlobalSelect : MonoBehaviour {
 
 	//LOCAL VALUES
 	private UILabel thisLabel;
-	private TweenScale thisTwin;
+	private TweenScale thisTween;
 
 	//PUBLIC VALUES
 	public int CurStateSelect;
@@ -18,10 +18,10 @@ public class GlobalSelect : MonoBehaviour {
 
 	void Start(){
 		thisLabel = GetComponent<UILabel> ();
-		thisTwin = GetComponent<TweenScale> ();
+		thisTween = GetComponent<TweenScale> ();
 
 		// Starts at the unhighlighted scale.
-		thisTwin.Play(false);
+		thisTween.Play(false);
 	}
 
 	void Update(){
@@ -49,7 +49,7 @@ public class GlobalSelect : MonoBehaviour {
 	/// index.
 	/// </summary>
 	public void OnLabel(){
-		thisTwin.Play(true);
+		thisTween.Play(true);
 
 		if (SceneType == enScene.game) {
 			MacGameMenu.CurSelectState = CurStateSelect;
@@ -61,7 +61,7 @@ public class GlobalSelect : MonoBehaviour {
 	}
 
 	public void ExitLabel(){
-		thisTwin.Play(false);
+		thisTween.Play(false);
 	}
 
 }

@@ -6,7 +6,7 @@ public class InputInterface : MonoBehaviour
     /// <summary>
     /// Static handle to the latest instance; Awake overwrites it each time.
     /// </summary>
-    public static InputInterface xz;
+    public static InputInterface Inst;
 
     public static int CountComboClick;
     public static int CountSpecClick;
@@ -24,7 +24,7 @@ public class InputInterface : MonoBehaviour
 
     void Awake()
     {
-        xz = this;
+        Inst = this;
         // Expects a Joystick on the same GameObject, because UpdateButInput reads it without a
         // null check.
         jstck = (Joystick)gameObject.GetComponent(typeof(Joystick));

@@ -234,18 +234,18 @@ public class Joystick : MonoBehaviour {
 	/// <summary>
 	/// Returns false once the finger has lifted, and the caller treats that as release.
 	/// </summary>
-	public bool GetTouchByID( int id, out Touch xz ) {
+	public bool GetTouchByID( int id, out Touch tch ) {
 		if (Input.touchCount > 0) {
 			foreach( Touch atouch in Input.touches ) {
 				if (atouch.fingerId == id) {
-					xz = atouch;
+					tch = atouch;
 					return true;
 				}
 			}
-			xz = new Touch();
+			tch = new Touch();
 			return false;
 		} else {
-			xz = new Touch();
+			tch = new Touch();
 			return false;
 		}
 	}

@@ -17,8 +17,8 @@ public class WaterHoseParticles : MonoBehaviour
 		{
 			this.collisionEvents = new ParticleCollisionEvent[safeCollisionEventSize];
 		}
-		int num = base.GetComponent<ParticleSystem>().GetCollisionEvents(other, this.collisionEvents);
-		for (int i = 0; i < num; i++)
+		int countEvents = base.GetComponent<ParticleSystem>().GetCollisionEvents(other, this.collisionEvents);
+		for (int i = 0; i < countEvents; i++)
 		{
 			// lastSoundTime is static, so every hose shares one 0.2 second window.
 			if (Time.time > WaterHoseParticles.lastSoundTime + 0.2f)

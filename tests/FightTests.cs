@@ -160,9 +160,9 @@ public class FightTests : FightTest
         EnterFight();
         var gui = Gui;
         Fight.Hit(2, 10);
-        InputInterface.xz.P1Button6Press();
-        InputInterface.xz.P1Button3ress();
-        InputInterface.xz.P1Button3ress();
+        InputInterface.Inst.P1Button6Press();
+        InputInterface.Inst.P1Button3ress();
+        InputInterface.Inst.P1Button3ress();
         Fight.Timer(40);
         Wait(Frame);
         Fight.GameWon(1);
@@ -288,7 +288,7 @@ public class FightTests : FightTest
     public void F6_TouchControls()
     {
         EnterFight();
-        var input = InputInterface.xz;
+        var input = InputInterface.Inst;
         var presses = new Action[] { input.P1Button1Press, input.P1Button2Press, input.P1Button3ress, input.P1Button4Press, input.P1Button5Press, input.P1Button6Press };
         for (int i = 0; i < presses.Length; i++)
         {
@@ -581,7 +581,7 @@ public class FightRuleTests : FightTest
     public void Joystick_DeadZoneUpToTheThreshold()
     {
         EnterFight();
-        Assert.Equal(0.5f, InputInterface.xz.joystickThreshold);
+        Assert.Equal(0.5f, InputInterface.Inst.joystickThreshold);
         Drag(100, 300, 122.5f, 300); // half of the 45 px radius
         Assert.Equal(0.5f, Find<Joystick>().hor);
         Assert.Equal(0f, Input1("P1KeyboardHorizontal").axis);
