@@ -59,8 +59,7 @@ public class DetectStatusGame : MonoBehaviour
 		if (player == UFE.config.player2Character)
 		{
 			//calc score
-			float num = COEF_SCORE;
-			DetectStatusGame.ScoreInGame += Convert.ToInt32(num);
+			DetectStatusGame.ScoreInGame += Convert.ToInt32(COEF_SCORE);
 		}
 		if (player == UFE.config.player1Character && GUICtrl.ActivateArmor)
 		{
@@ -97,7 +96,7 @@ public class DetectStatusGame : MonoBehaviour
 
 				// Armor per tournament win is life points spread over all enemies plus 125; 1000
 				// life and 10 enemies gives 225, capped at PlayerArmor.
-				this.CoeffStepArmor = (((float)UFE.config.player1Character.lifePoints / (float)CountEnemyOnLocation) + COEFF_STEP_ARMOR);
+				this.CoeffStepArmor = ((UFE.config.player1Character.lifePoints / CountEnemyOnLocation) + COEFF_STEP_ARMOR);
 
 				if (PlayerCurrArmor + CoeffStepArmor <= PlayerArmor)
 				{
@@ -148,13 +147,12 @@ public class DetectStatusGame : MonoBehaviour
 	{
 		if (PlayerPrefsController.GetValueString(PlayerPrefsController.KeyPrefsSelectModeGame).CompareTo(SelectModeGame.enListModeGame.Company.ToString()) == 0)
 		{
-			int IdxChar = 0;
-			IdxChar = ((UFE.config.characters.Length <= 0) ? 0 : (UnityEngine.Random.Range(0, 1000) % UFE.config.characters.Length));
+			int IdxChar = ((UFE.config.characters.Length <= 0) ? 0 : (UnityEngine.Random.Range(0, 1000) % UFE.config.characters.Length));
 			UFE.config.p2CharStorage = UFE.config.characters[IdxChar];
 			UFE.config.player2Character = UFE.config.characters[IdxChar];
 			int IdxStage = (UFE.config.stages.Length <= 0) ? 0 : (UnityEngine.Random.Range(0, 1000) % UFE.config.stages.Length);
 			UFE.config.selectedStage = UFE.config.stages[IdxStage];
-			CustomLevelLoader.LoadLevel((Enum)SceneNames.Fight);
+			CustomLevelLoader.LoadLevel(SceneNames.Fight);
 			return;
 		}
 		if (!TowerFightControl.Inst.isEndTower(PlayerPrefsController.GetValueInt(PlayerPrefsController.KeyPrefsPosTournament)))
@@ -177,7 +175,7 @@ public class DetectStatusGame : MonoBehaviour
 		}
 		PlayerPrefsController.SaveCountArmor(PlayerPrefsController.KeyPrefsCountArmor, 0f);
 
-		CustomLevelLoader.LoadLevel((Enum)SceneNames.Frontend);
+		CustomLevelLoader.LoadLevel(SceneNames.Frontend);
 	}
 
 	public void CustomRestart()
@@ -198,7 +196,7 @@ public class DetectStatusGame : MonoBehaviour
 			UFE.config.p2CharStorage = TowerFightControl.Inst._ListEnemies[PosTournament].CharEnemy[PosWinEnemy];
 			UFE.config.player2Character = TowerFightControl.Inst._ListEnemies[PosTournament].CharEnemy[PosWinEnemy];
 			UFE.config.selectedStage = UFE.config.stages[TowerFightControl.Inst.GetIndexStageForTourbament(PosTournament)];
-			CustomLevelLoader.LoadLevel((Enum)SceneNames.Fight);
+			CustomLevelLoader.LoadLevel(SceneNames.Fight);
 			return;
 		}
 		CustomNextPlay();

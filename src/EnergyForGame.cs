@@ -73,7 +73,6 @@ public class EnergyForGame : MonoBehaviour
 
 	private void Init()
 	{
-		this._Energy = new EnergyInGame();
 		this._Energy = PlayerPrefsController.GetStatsEnergy(PlayerPrefsController.KeyPrefsEnergy);
 		// With time not frozen, more than STEP_TIME minutes since the last save restores full
 		// energy.
@@ -81,7 +80,7 @@ public class EnergyForGame : MonoBehaviour
 		{
 			DateTime now = DateTime.Now;
 			DateTime lastTime = this._Energy.LastTime;
-			lastTime = lastTime.AddMinutes((double)this.STEP_TIME);
+			lastTime = lastTime.AddMinutes(this.STEP_TIME);
 			if (DateTime.Compare(now, lastTime) > 0)
 			{
 				this._Energy.CountEnergy = EnergyForGame.DEFF_VALUE_ENERGY;
@@ -166,10 +165,10 @@ public class EnergyForGame : MonoBehaviour
 	/// </summary>
 	private void CheckTime_Energy()
 	{
-		if (this.CurrentTime < this.STEP_TIME * 60f && this._Energy.CountEnergy <= EnergyForGame.DEFF_VALUE_ENERGY)
+		if (this.CurrentTime < this.STEP_TIME * CONVERT_MIN && this._Energy.CountEnergy <= EnergyForGame.DEFF_VALUE_ENERGY)
 		{
 			this.CurrentTime += Time.deltaTime;
-			this._Energy.CountEnergy += this.CoefStepInApp * (Time.deltaTime / (this.STEP_TIME * 60f));
+			this._Energy.CountEnergy += this.CoefStepInApp * (Time.deltaTime / (this.STEP_TIME * CONVERT_MIN));
 		}
 		else
 		{

@@ -10,7 +10,7 @@ public class FrontBanner : MonoBehaviour
 
 	public TweenScale PanelRobots;
 
-	private int SignStartTimer = (-1);
+	private int SignStartTimer = -1;
 
 	public TweenPosition[] TweenRobots;
 

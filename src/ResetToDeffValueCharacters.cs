@@ -62,13 +62,12 @@ public class ResetToDeffValueCharacters : MonoBehaviour {
     {
         if (!string.IsNullOrEmpty(source_))
         {
-            string strinArr = source_;
-            if (strinArr.Contains(tag_open))
+            if (source_.Contains(tag_open))
             {
-                int start_ = strinArr.IndexOf(tag_open) + tag_close.Length - 1;//index start element
-                int end_ = strinArr.IndexOf(tag_close);
+                int start_ = source_.IndexOf(tag_open) + tag_close.Length - 1;//index start element
+                int end_ = source_.IndexOf(tag_close);
 
-                string sub = strinArr.Substring(start_, end_ - start_);
+                string sub = source_.Substring(start_, end_ - start_);
                 return sub;
             }
             else return string.Empty;

@@ -183,7 +183,7 @@ public class TowerFightControl : MonoBehaviour {
 		    UFE.config.selectedStage = UFE.config.stages[ GetIndexStageForTourbament( PositionInTower ) ];
 
 				 // Loads the actual stage
-				 CustomLevelLoader.LoadLevel(2);
+				 CustomLevelLoader.LoadLevel(SceneNames.Fight);
 		}
 
 }

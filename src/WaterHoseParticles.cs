@@ -25,7 +25,6 @@ public class WaterHoseParticles : MonoBehaviour
 			{
 				WaterHoseParticles.lastSoundTime = Time.time;
 			}
-			Component colliderComponent = this.collisionEvents[i].colliderComponent;
 			other.BroadcastMessage("Extinguish", SendMessageOptions.DontRequireReceiver);
 		}
 	}

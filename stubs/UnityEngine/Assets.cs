@@ -55,7 +55,6 @@ namespace UnityEngine
 
     public struct ParticleCollisionEvent
     {
-        public Component colliderComponent;
     }
 
     public class ParticleSystem : Component
@@ -73,7 +72,7 @@ namespace UnityEngine
         {
             collisions.Clear();
             for (int i = 0; i < particles; i++)
-                collisions.Add((other, new ParticleCollisionEvent { colliderComponent = other.transform }));
+                collisions.Add((other, new ParticleCollisionEvent()));
         }
 
         public int GetSafeCollisionEventSize() => collisions.Count;
